@@ -1,0 +1,73 @@
+public class OrderTests
+{
+    static Browser SignedIn(string page)
+    {
+        var b = new Browser();
+        b.SignIn();
+        b.Get(page);
+        return b;
+    }
+
+    [Fact]
+    public void Dashboard_lists_todays_pending_orders_of_the_branch_again_at_each_tick()
+    {
+        var b = SignedIn("dashboard.aspx");
+        var ids = b.Column(1);
+        Assert.Contains("101", ids);
+        Assert.DoesNotContain("103", ids); // accepted already
+        Assert.DoesNotContain("105", ids); // the other branch
+        Assert.DoesNotContain("106", ids); // an older day
+        b.Post("Timer1");
+        Assert.EndsWith("/dashboard.aspx", b.Url.AbsolutePath);
+        Assert.Contains("101", b.Column(1));
+    }
+
+    [Fact]
+    public void Accepting_an_order_moves_it_from_the_dashboard_to_the_open_orders()
+    {
+        var b = SignedIn("dashboard.aspx");
+        b.Click("102", "Action");
+        Assert.DoesNotContain("102", b.Column(1));
+        b.Get("order.aspx");
+        Assert.Contains("102", b.Column(1));
+    }
+
+    [Fact]
+    public void Closing_an_open_order_moves_it_to_the_closed_orders()
+    {
+        var b = SignedIn("order.aspx");
+        b.Click("103", "Action");
+        Assert.DoesNotContain("103", b.Column(1));
+        b.Search("2");
+        Assert.Contains("103", b.Column(1));
+    }
+
+    [Fact]
+    public void Details_show_the_customer_lines_note_delivery_charge_and_payable()
+    {
+        var b = SignedIn("dashboard.aspx");
+        b.Click("101", "Action2");
+        Assert.Equal("Ali", b.Text("firstname"));
+        Assert.Equal(new[] { "Pizza - Large", "Cola - 1.5 Litre" }, b.Column(0));
+        Assert.Equal("Well done.No ice.", b.Text("note"));
+        Assert.Equal("50", b.Text("dcharge"));
+        Assert.Equal("2580", b.Text("tot"));
+        Assert.Equal("2630", b.Text("payable"));
+        Assert.Equal("Bilal", b.Text("agent"));
+        Assert.DoesNotMatch("id=\"pickup\"[^>]*checked", b.Page);
+
+        b.Post("", ("ServerButton", "Receipt"));
+        Assert.Contains("launchModal();", b.Page);
+        Assert.Equal("2630", b.Text("payable"));
+    }
+
+    [Fact]
+    public void A_pickup_order_has_no_delivery_charge()
+    {
+        var b = SignedIn("order.aspx");
+        b.Click("104", "Action2");
+        Assert.Matches("id=\"pickup\"[^>]*checked", b.Page);
+        Assert.Equal("0", b.Text("dcharge"));
+        Assert.Equal("900", b.Text("payable"));
+    }
+}
