@@ -45,6 +45,15 @@ public class Browser
         return Post("", ("username", user), ("password", password), ("login", "Sign in"));
     }
 
+    /// <summary>A browser signed in as the sample user of the first branch, on the given page.</summary>
+    public static Browser SignedIn(string page)
+    {
+        var b = new Browser();
+        b.SignIn();
+        b.Get(page);
+        return b;
+    }
+
     /// <summary>Chooses a status in the page's select and clicks Search.</summary>
     public string Search(string status) => Post("", ("status", status), ("search", "Search"));
 

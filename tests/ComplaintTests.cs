@@ -1,17 +1,9 @@
 public class ComplaintTests
 {
-    static Browser SignedIn()
-    {
-        var b = new Browser();
-        b.SignIn();
-        b.Get("complain.aspx");
-        return b;
-    }
-
     [Fact]
     public void Initiated_lists_only_todays_complaints_of_the_branch()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("complain.aspx");
         var ids = b.Column(1);
         Assert.Contains("1", ids);
         Assert.Contains("2", ids);
@@ -24,7 +16,7 @@ public class ComplaintTests
     [Fact]
     public void Taking_one_in_process_moves_it_to_the_in_process_list()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("complain.aspx");
         b.Click("7", "Action");
         Assert.DoesNotContain("7", b.Column(1));
         b.Search("2");
@@ -34,7 +26,7 @@ public class ComplaintTests
     [Fact]
     public void Resolving_one_moves_it_to_the_resolved_list()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("complain.aspx");
         b.Search("2");
         b.Click("3", "Action1");
         b.Search("3");
@@ -44,7 +36,7 @@ public class ComplaintTests
     [Fact]
     public void Closing_one_moves_it_to_the_closed_list()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("complain.aspx");
         b.Search("3");
         b.Click("4", "Action2");
         b.Search("3");
@@ -67,7 +59,7 @@ public class ComplaintTests
     [Fact]
     public void Details_show_the_customer_the_complaint_and_its_order_or_non_order()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("complain.aspx");
         b.Click("2", "Action3");
         Assert.Equal("Sara", b.Text("firstname"));
         Assert.Equal("Rider was rude at the door", b.Text("description"));

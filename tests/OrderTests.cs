@@ -1,17 +1,9 @@
 public class OrderTests
 {
-    static Browser SignedIn(string page)
-    {
-        var b = new Browser();
-        b.SignIn();
-        b.Get(page);
-        return b;
-    }
-
     [Fact]
     public void Dashboard_lists_todays_pending_orders_of_the_branch_again_at_each_tick()
     {
-        var b = SignedIn("dashboard.aspx");
+        var b = Browser.SignedIn("dashboard.aspx");
         var ids = b.Column(1);
         Assert.Contains("101", ids);
         Assert.DoesNotContain("103", ids); // accepted already
@@ -25,7 +17,7 @@ public class OrderTests
     [Fact]
     public void Accepting_an_order_moves_it_from_the_dashboard_to_the_open_orders()
     {
-        var b = SignedIn("dashboard.aspx");
+        var b = Browser.SignedIn("dashboard.aspx");
         b.Click("102", "Action");
         Assert.DoesNotContain("102", b.Column(1));
         b.Get("order.aspx");
@@ -35,7 +27,7 @@ public class OrderTests
     [Fact]
     public void Closing_an_open_order_moves_it_to_the_closed_orders()
     {
-        var b = SignedIn("order.aspx");
+        var b = Browser.SignedIn("order.aspx");
         b.Click("103", "Action");
         Assert.DoesNotContain("103", b.Column(1));
         b.Search("2");
@@ -45,7 +37,7 @@ public class OrderTests
     [Fact]
     public void Details_show_the_customer_lines_note_delivery_charge_and_payable()
     {
-        var b = SignedIn("dashboard.aspx");
+        var b = Browser.SignedIn("dashboard.aspx");
         b.Click("101", "Action2");
         Assert.Equal("Ali", b.Text("firstname"));
         Assert.Equal(new[] { "Pizza - Large", "Cola - 1.5 Litre" }, b.Column(0));
@@ -64,7 +56,7 @@ public class OrderTests
     [Fact]
     public void A_pickup_order_has_no_delivery_charge()
     {
-        var b = SignedIn("order.aspx");
+        var b = Browser.SignedIn("order.aspx");
         b.Click("104", "Action2");
         Assert.Matches("id=\"pickup\"[^>]*checked", b.Page);
         Assert.Equal("0", b.Text("dcharge"));

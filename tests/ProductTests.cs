@@ -3,9 +3,7 @@ public class ProductTests
     /// <summary>Lists on sale, checks the other branch's item is absent, then switches one off and on.</summary>
     static void ListAndSwitch(string page, string item, string otherBranch, string offSale, string id)
     {
-        var b = new Browser();
-        b.SignIn();
-        b.Get(page);
+        var b = Browser.SignedIn(page);
         var names = b.Column(2);
         Assert.Equal(names.Distinct(), names);
         Assert.Contains(item, names);

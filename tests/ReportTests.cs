@@ -2,9 +2,7 @@ public class ReportTests
 {
     static Browser Report(string from, string to)
     {
-        var b = new Browser();
-        b.SignIn();
-        b.Get("report.aspx");
+        var b = Browser.SignedIn("report.aspx");
         b.Post("", ("date1", from), ("date2", to), ("generate", "Generate"));
         return b;
     }

@@ -1,17 +1,9 @@
 public class ReservationTests
 {
-    static Browser SignedIn()
-    {
-        var b = new Browser();
-        b.SignIn();
-        b.Get("reservation.aspx");
-        return b;
-    }
-
     [Fact]
     public void Pending_lists_only_the_branchs_unapproved_reservations()
     {
-        var ids = SignedIn().Column(1);
+        var ids = Browser.SignedIn("reservation.aspx").Column(1);
         Assert.Contains("1", ids);
         Assert.DoesNotContain("3", ids); // approved
         Assert.DoesNotContain("4", ids); // the other branch
@@ -20,7 +12,7 @@ public class ReservationTests
     [Fact]
     public void Approving_moves_a_reservation_to_the_approved_list()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("reservation.aspx");
         b.Click("2", "Action");
         Assert.DoesNotContain("2", b.Column(1));
         b.Search("2");
@@ -30,7 +22,7 @@ public class ReservationTests
     [Fact]
     public void Finishing_takes_a_reservation_off_both_lists()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("reservation.aspx");
         b.Search("2");
         b.Click("3", "Action1");
         Assert.DoesNotContain("3", b.Column(1));
@@ -41,7 +33,7 @@ public class ReservationTests
     [Fact]
     public void Details_show_the_customer_the_party_and_the_receipt()
     {
-        var b = SignedIn();
+        var b = Browser.SignedIn("reservation.aspx");
         b.Click("1", "Action2");
         Assert.Equal("Ali", b.Text("firstname"));
         Assert.Equal("4", b.Text("Text1"));

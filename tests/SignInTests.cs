@@ -46,9 +46,7 @@ public class SignInTests
     [Fact]
     public void An_unhandled_error_lands_on_the_error_page()
     {
-        var b = new Browser();
-        b.SignIn();
-        b.Get("report.aspx");
+        var b = Browser.SignedIn("report.aspx");
         b.Post("", ("date1", "not a date"), ("date2", "2020-01-02"), ("generate", "Generate"));
         Assert.EndsWith("/error.aspx", b.Url.AbsolutePath);
         Assert.Contains("Something went wrong", b.Page);
