@@ -32,7 +32,7 @@
             <asp:GridView ID="GridView2" runat="server" />
             <p>Total: <asp:Label ID="totamt" runat="server" /></p>
             <p>Payable: <asp:Label ID="payable" runat="server" /></p>
-            <p>Note: <asp:Label ID="note" runat="server" /></p>
+            <p>Note: <asp:Label ID="note" runat="server" EnableViewState="false" /></p>
             <p>Description: <asp:Label ID="desc" runat="server" /></p>
             <p>Printed: <asp:Label ID="rrtime" runat="server" /></p>
         </div>

@@ -51,6 +51,7 @@ public class OrderTests
         b.Post("", ("ServerButton", "Receipt"));
         Assert.Contains("launchModal();", b.Page);
         Assert.Equal("2630", b.Text("payable"));
+        Assert.Equal("Well done.No ice.", b.Text("note"));
     }
 
     [Fact]
