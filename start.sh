@@ -8,16 +8,21 @@ root=$PWD run=$PWD/.run
 site_port=8080 fastcgi_port=9001 pg_port=5433
 tds_port=14330 # as in src/web.config
 [ -f "$run/pids" ] && ./stop.sh
-mkdir -p "$run/tmp" && chmod -R 777 "$run/tmp"
+mkdir -p "$run"
 dotnet build src/restaurant.csproj -nologo -v q -clp:ErrorsOnly
 dotnet build stubs/SqlServerStandIn.csproj -nologo -v q -clp:ErrorsOnly -o "$run/standin"
 
 wait_for() { for _ in $(seq 120); do eval "$1" >/dev/null 2>&1 && return; sleep 0.5; done; echo "not started: $2" >&2; exit 1; }
 
 pgbin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -1)
-pgdata=$(mktemp -d /tmp/restaurant-pg.XXXXXX)
-echo "$pgdata" > "$run/pgdata"
+# the database and nginx's temporary files go where the postgres and nginx users can reach them
+tmp=$(mktemp -d /tmp/restaurant.XXXXXX)
+echo "$tmp" > "$run/tmp"
+chmod 755 "$tmp"
+pgdata=$tmp/pg
+mkdir -m 777 "$pgdata" "$tmp/nginx"
 chown postgres: "$pgdata"
+chmod 700 "$pgdata"
 setpriv --reuid=postgres --regid=postgres --init-groups "$pgbin/initdb" -D "$pgdata" -A trust -U postgres >/dev/null
 setpriv --reuid=postgres --regid=postgres --init-groups "$pgbin/postgres" -D "$pgdata" -p $pg_port -k "$pgdata" \
   -c listen_addresses=127.0.0.1 > "$run/postgres.log" 2>&1 &
@@ -38,11 +43,11 @@ error_log $run/nginx-error.log;
 events {}
 http {
   access_log off;
-  client_body_temp_path $run/tmp/body;
-  fastcgi_temp_path $run/tmp/fastcgi;
-  proxy_temp_path $run/tmp/proxy;
-  uwsgi_temp_path $run/tmp/uwsgi;
-  scgi_temp_path $run/tmp/scgi;
+  client_body_temp_path $tmp/nginx/body;
+  fastcgi_temp_path $tmp/nginx/fastcgi;
+  proxy_temp_path $tmp/nginx/proxy;
+  uwsgi_temp_path $tmp/nginx/uwsgi;
+  scgi_temp_path $tmp/nginx/scgi;
   server {
     listen 127.0.0.1:$site_port;
     root $root/src;
