@@ -20,9 +20,8 @@ tmp=$(mktemp -d /tmp/restaurant.XXXXXX)
 echo "$tmp" > "$run/tmp"
 chmod 755 "$tmp"
 pgdata=$tmp/pg
-mkdir -m 777 "$pgdata" "$tmp/nginx"
-chown postgres: "$pgdata"
-chmod 700 "$pgdata"
+mkdir -m 700 "$pgdata" && chown postgres: "$pgdata"
+mkdir -m 777 "$tmp/nginx"
 setpriv --reuid=postgres --regid=postgres --init-groups "$pgbin/initdb" -D "$pgdata" -A trust -U postgres >/dev/null
 setpriv --reuid=postgres --regid=postgres --init-groups "$pgbin/postgres" -D "$pgdata" -p $pg_port -k "$pgdata" \
   -c listen_addresses=127.0.0.1 > "$run/postgres.log" 2>&1 &
