@@ -3,6 +3,7 @@
 // back result sets, row counts and errors.
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Npgsql;
 using NpgsqlTypes;
 
@@ -177,7 +178,7 @@ class TdsSession
                 {
                     if (r.FieldCount == 0) continue;
                     results = true;
-                    Done(w, (byte)(rpc ? 0xFF : 0xFD), 0x11, Rows(w, r));
+                    Done(w, (byte)(rpc ? 0xFF : 0xFD), 0x11, Rows(w, r, sql));
                 } while (r.NextResult());
                 Done(w, final, (ushort)(results ? 0 : 0x10), results ? 0 : Math.Max(r.RecordsAffected, 0));
             }
@@ -190,7 +191,7 @@ class TdsSession
     }
 
     /// <summary>COLMETADATA and one ROW token a row; returns the row count.</summary>
-    static long Rows(BinaryWriter w, NpgsqlDataReader r)
+    static long Rows(BinaryWriter w, NpgsqlDataReader r, string sql)
     {
         var types = Enumerable.Range(0, r.FieldCount).Select(r.GetFieldType).ToArray();
         w.Write((byte)0x81);
@@ -206,7 +207,9 @@ class TdsSession
             else if (t == typeof(DateTime)) w.Write(new byte[] { 0x6F, 8 });
             else if (t == typeof(bool)) w.Write(new byte[] { 0x68, 1 });
             else w.Write(new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 });
-            w.Write(BVarChar(r.GetName(i)));
+            // PostgreSQL folds names to lower case; SQL Server keeps them as the statement writes them
+            var written = Regex.Match(sql, $@"\b{Regex.Escape(r.GetName(i))}\b", RegexOptions.IgnoreCase);
+            w.Write(BVarChar(written.Success ? written.Value : r.GetName(i)));
         }
         long rows = 0;
         for (; r.Read(); rows++)
