@@ -193,19 +193,21 @@ class TdsSession
     /// <summary>COLMETADATA and one ROW token a row; returns the row count.</summary>
     static long Rows(BinaryWriter w, NpgsqlDataReader r, string sql)
     {
-        var types = Enumerable.Range(0, r.FieldCount).Select(r.GetFieldType).ToArray();
+        // each column's TDS type and fixed length; 0xE7 is NVARCHAR(max), sent in the PLP form
+        (byte token, byte size)[] types = Enumerable.Range(0, r.FieldCount).Select(r.GetFieldType).Select(t =>
+            t == typeof(int) || t == typeof(short) ? ((byte)0x26, (byte)4)
+            : t == typeof(long) ? ((byte)0x26, (byte)8)
+            : t == typeof(double) || t == typeof(float) || t == typeof(decimal) ? ((byte)0x6D, (byte)8)
+            : t == typeof(DateTime) ? ((byte)0x6F, (byte)8)
+            : t == typeof(bool) ? ((byte)0x68, (byte)1)
+            : ((byte)0xE7, (byte)0)).ToArray();
         w.Write((byte)0x81);
         w.Write((ushort)r.FieldCount);
         for (int i = 0; i < r.FieldCount; i++)
         {
             w.Write(0);
             w.Write((ushort)1);
-            var t = types[i];
-            if (t == typeof(int) || t == typeof(short)) w.Write(new byte[] { 0x26, 4 });
-            else if (t == typeof(long)) w.Write(new byte[] { 0x26, 8 });
-            else if (t == typeof(double) || t == typeof(float) || t == typeof(decimal)) w.Write(new byte[] { 0x6D, 8 });
-            else if (t == typeof(DateTime)) w.Write(new byte[] { 0x6F, 8 });
-            else if (t == typeof(bool)) w.Write(new byte[] { 0x68, 1 });
+            if (types[i].size > 0) w.Write(new[] { types[i].token, types[i].size });
             else w.Write(new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 });
             // PostgreSQL folds names to lower case; SQL Server keeps them as the statement writes them
             var written = Regex.Match(sql, $@"\b{Regex.Escape(r.GetName(i))}\b", RegexOptions.IgnoreCase);
@@ -217,21 +219,25 @@ class TdsSession
             w.Write((byte)0xD1);
             for (int i = 0; i < r.FieldCount; i++)
             {
-                var t = types[i];
+                var (token, size) = types[i];
                 bool isNull = r.IsDBNull(i);
-                if (t == typeof(int) || t == typeof(short)) { w.Write((byte)(isNull ? 0 : 4)); if (!isNull) w.Write(Convert.ToInt32(r.GetValue(i))); }
-                else if (t == typeof(long)) { w.Write((byte)(isNull ? 0 : 8)); if (!isNull) w.Write(r.GetInt64(i)); }
-                else if (t == typeof(double) || t == typeof(float) || t == typeof(decimal)) { w.Write((byte)(isNull ? 0 : 8)); if (!isNull) w.Write(Convert.ToDouble(r.GetValue(i))); }
-                else if (t == typeof(DateTime))
+                if (size > 0)
                 {
-                    w.Write((byte)(isNull ? 0 : 8));
+                    w.Write((byte)(isNull ? 0 : size));
                     if (isNull) continue;
-                    // days since 1900-01-01, then 1/300 seconds since midnight
-                    var d = r.GetDateTime(i);
-                    w.Write((d.Date - new DateTime(1900, 1, 1)).Days);
-                    w.Write((int)Math.Round(d.TimeOfDay.TotalMilliseconds * 0.3));
+                    var v = r.GetValue(i);
+                    if (token == 0x26 && size == 4) w.Write(Convert.ToInt32(v));
+                    else if (token == 0x26) w.Write(Convert.ToInt64(v));
+                    else if (token == 0x6D) w.Write(Convert.ToDouble(v));
+                    else if (token == 0x68) w.Write((bool)v);
+                    else
+                    {
+                        // days since 1900-01-01, then 1/300 seconds since midnight
+                        var d = (DateTime)v;
+                        w.Write((d.Date - new DateTime(1900, 1, 1)).Days);
+                        w.Write((int)Math.Round(d.TimeOfDay.TotalMilliseconds * 0.3));
+                    }
                 }
-                else if (t == typeof(bool)) { w.Write((byte)(isNull ? 0 : 1)); if (!isNull) w.Write(r.GetBoolean(i)); }
                 else if (isNull) w.Write(ulong.MaxValue);
                 else
                 {
