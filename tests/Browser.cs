@@ -64,9 +64,9 @@ public class Browser
         return Post(WebUtility.HtmlDecode(Regex.Match(row, $@"__doPostBack\(&#39;([^&]*\${linkId})&#39;").Groups[1].Value));
     }
 
-    /// <summary>The text of each cell of the grid, row by row, without the header.</summary>
+    /// <summary>The text of each cell of the grid, row by row, without the header and the pager.</summary>
     public List<string[]> Rows(string grid = "GridView1") =>
-        Regex.Split(Table(grid), "<tr").Skip(2)
+        Regex.Split(Table(grid), "<tr").Skip(2).Where(r => !Regex.IsMatch(r, @"colspan|Page\$"))
             .Select(r => Regex.Matches(r, @"<td[^>]*>(.*?)</td>", RegexOptions.Singleline)
                 .Select(c => WebUtility.HtmlDecode(Regex.Replace(c.Groups[1].Value, "<[^>]*>", "")).Trim()).ToArray())
             .ToList();

@@ -13,8 +13,9 @@ public class ReportTests
         var today = DateTime.Today;
         var b = Report(today.AddDays(-1).ToString("yyyy-MM-dd"), today.AddDays(1).ToString("yyyy-MM-dd"));
         var totals = b.Rows().ToDictionary(r => r[0], r => r[7]);
-        Assert.Equal(new Dictionary<string, string> { ["101"] = "2580", ["102"] = "1350", ["103"] = "250", ["104"] = "900" }, totals);
-        Assert.Equal("5080", b.Text("total"));
+        Assert.Equal(new Dictionary<string, string> { ["101"] = "2580", ["102"] = "1350", ["103"] = "250", ["104"] = "900",
+            ["107"] = "250", ["108"] = "450", ["109"] = "360" }, totals);
+        Assert.Equal("6140", b.Text("total"));
         Assert.Null(b.Text("reportlbl"));
     }
 
