@@ -732,11 +732,12 @@ public partial class pages_complaindetail : System.Web.UI.Page
         rtime.Text = time.Text;
         // Adding the char ' ' between two strings gives string concatenation, for example "Ann" +
         // ' ' + "Lee" = "Ann Lee".
-        rname.Text = firstname.Value + ' ' + lastname.Value;
-        // The address and description come from InnerText, while the other fields use Value.
-        raddress.Text = address.InnerText;
+        rname.Text = HttpUtility.HtmlEncode(firstname.Value + ' ' + lastname.Value);
+        // The address and description come from InnerText, while the other fields use Value. The
+        // customer's own text is encoded, as a Label writes its text as it is.
+        raddress.Text = HttpUtility.HtmlEncode(address.InnerText);
         // Both phone numbers print joined by a comma, even when phone2 is empty.
-        rphone.Text = phone.Value +','+phone2.Value;
+        rphone.Text = HttpUtility.HtmlEncode(phone.Value +','+phone2.Value);
         aorder.Text = order.Text;
         ctype.Text = type.Text;
         desc.Text = description.InnerText;

@@ -279,9 +279,10 @@ public class pages_orderdetails : System.Web.UI.Page
            rcity.Text = city.Value;
 
            rtime.Text = time.Text;
-           rname.Text = firstname.Value + ' ' + lastname.Value;
-           raddress.Text = address.InnerText;
-           rphone.Text = phone.Value + ',' + phone2.Value;
+           // The customer's own text is encoded, as a Label writes its text as it is.
+           rname.Text = HttpUtility.HtmlEncode(firstname.Value + ' ' + lastname.Value);
+           raddress.Text = HttpUtility.HtmlEncode(address.InnerText);
+           rphone.Text = HttpUtility.HtmlEncode(phone.Value + ',' + phone2.Value);
            totamt.Text = tot.Text;
            // The payable amount is the items subtotal plus the delivery charge, e.g. 450 + 50 =
            // 500; for pickup the charge is 0.

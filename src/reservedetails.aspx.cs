@@ -132,9 +132,10 @@ public partial class pages_reservedetails : System.Web.UI.Page
         rcity.Text = city.Value;
         rtime.Text = calltime.Text;
         // The char ' ' is joined with strings, so this gives "first last".
-        rname.Text = firstname.Value + ' ' + lastname.Value;
-        raddress.Text = address.InnerText;
-        rphone.Text = phone.Value + "," + phone2.Value;
+        // The customer's own text is encoded, as a Label writes its text as it is.
+        rname.Text = HttpUtility.HtmlEncode(firstname.Value + ' ' + lastname.Value);
+        raddress.Text = HttpUtility.HtmlEncode(address.InnerText);
+        rphone.Text = HttpUtility.HtmlEncode(phone.Value + "," + phone2.Value);
         rdated.Text = Text6.Text;
         rguest.Text = Text1.Value;
         rchild.Text = Text2.Value;

@@ -55,6 +55,21 @@ public class OrderTests
     }
 
     [Fact]
+    public void Receipts_show_the_customers_address_as_it_is_written()
+    {
+        var b = new Browser();
+        b.SignIn("johar", "johar123");
+        b.Click("105", "Action2");
+        Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
+        b.Get("complain.aspx");
+        b.Click("5", "Action3");
+        Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
+        b.Get("reservation.aspx");
+        b.Click("4", "Action2");
+        Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
+    }
+
+    [Fact]
     public void A_pickup_order_has_no_delivery_charge()
     {
         var b = Browser.SignedIn("order.aspx");
