@@ -371,9 +371,12 @@ public partial class pages_dashboard : System.Web.UI.Page
   
     protected void Page_Load(object sender, EventArgs e)
     {
-        // There is no IsPostBack check, so every postback, including timer ticks and row commands,
-        // queries the order list again before any handler runs.
-        create_orderlist();
+        // Only the first load builds the list here; timer ticks and paging rebuild it themselves,
+        // and row commands act on the rows that were shown.
+        if (!IsPostBack)
+        {
+            create_orderlist();
+        }
     }
     public void create_orderlist()
     {
@@ -589,8 +592,7 @@ public partial class pages_dashboard : System.Web.UI.Page
 
     protected void OnTimerIntervalElapse(object sender, EventArgs e)
     {
-        // Each timer tick refreshes the pending list. Page_Load has already rebuilt it once in
-        // this same request.
+        // Each timer tick refreshes the pending list.
         create_orderlist();
     }
 }

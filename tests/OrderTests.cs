@@ -55,6 +55,15 @@ public class OrderTests
     }
 
     [Fact]
+    public void A_row_command_acts_on_the_order_shown_though_the_list_changed_since()
+    {
+        var b = Browser.SignedIn("dashboard.aspx");
+        Browser.SignedIn("dashboard.aspx").Click("107", "Action");
+        b.Click("108", "Action2");
+        Assert.Equal("108", b.Text("oidno"));
+    }
+
+    [Fact]
     public void Receipts_show_the_customers_address_as_it_is_written()
     {
         var b = new Browser();
