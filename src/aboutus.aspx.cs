@@ -138,8 +138,11 @@ public class pages_product : System.Web.UI.Page
             }
         }
         // Transferring back to the list page reloads the list without the unit that was just
-        // switched.
-        Server.Transfer("product.aspx");
+        // switched. A pager click raises this event too and goes on to the paging handler.
+        if (e.CommandName == "Action" || e.CommandName == "Action1")
+        {
+            Server.Transfer("product.aspx");
+        }
 
     } 
         /// <summary>

@@ -133,8 +133,12 @@ public class pages_deals : System.Web.UI.Page
             }
         }
 
-        // Transferring back reloads the deal list with the new availability.
-        Server.Transfer("deals.aspx");
+        // Transferring back reloads the deal list with the new availability. A pager click raises
+        // this event too and goes on to the paging handler.
+        if (e.CommandName == "Action" || e.CommandName == "Action1")
+        {
+            Server.Transfer("deals.aspx");
+        }
 
     }
     protected void deal_PageIndexChanging(object sender, GridViewPageEventArgs e)

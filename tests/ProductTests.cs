@@ -20,6 +20,21 @@ public class ProductTests
         Assert.Contains(item, b.Column(2));
     }
 
+    [Theory]
+    [InlineData("product.aspx")]
+    [InlineData("deals.aspx")]
+    public void The_pager_shows_the_rest_of_the_list(string page)
+    {
+        var b = new Browser();
+        b.SignIn("johar", "johar123");
+        b.Get(page);
+        var first = b.Column(1);
+        b.Post("GridView1", ("__EVENTARGUMENT", "Page$2"));
+        Assert.Equal(10, first.Count);
+        Assert.Single(b.Column(1));
+        Assert.DoesNotContain(b.Column(1)[0], first);
+    }
+
     [Fact]
     public void Units_on_sale_are_listed_once_and_switch_off_and_on() =>
         ListAndSwitch("product.aspx", "Pizza--Medium", "Burger--Regular", "Cola--1.5 Litre", "2");
