@@ -169,9 +169,9 @@ public class pages_orderdetails : System.Web.UI.Page
         string query2 = "select ordertime from [Order] where oid = @oid and orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%'";
         // The sum of qty*price over all lines is the order subtotal, before the delivery charge.
         string query3 = "select sum(qty*price) as tot from orderdetail where oid = @oid and orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%'";
-        // This matches ordertime to @date exactly rather than by prefix, so it finds a row only
-        // when the session date holds the full stored timestamp.
-        string query4 = "select agent,description from [Order] where orderbranch = @branchid and ordertime = @date and  oid = @oid";
+        // Like the queries above this matches @date as a prefix of ordertime, as the session date
+        // is cut to the second and a stored time may carry milliseconds.
+        string query4 = "select agent,description from [Order] where orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%' and  oid = @oid";
 
         string constr = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
          using (SqlConnection con = new SqlConnection(constr))

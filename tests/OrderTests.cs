@@ -64,6 +64,15 @@ public class OrderTests
     }
 
     [Fact]
+    public void Details_find_an_order_whose_time_has_milliseconds()
+    {
+        var b = Browser.SignedIn("order.aspx");
+        b.Click("109", "Action2");
+        Assert.Equal("Nida", b.Text("agent"));
+        Assert.Equal("360", b.Text("tot"));
+    }
+
+    [Fact]
     public void Receipts_show_the_customers_address_as_it_is_written()
     {
         var b = new Browser();
