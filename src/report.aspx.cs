@@ -66,12 +66,12 @@ public partial class pages_report : System.Web.UI.Page
                 cnn.Close();
             }
             // Sums column 7 (total) of the rows the grid shows, so with paging on, only the
-            // current page is counted. int.Parse throws on a decimal total such as "12.50".
-            int sum = 0;
+            // current page is counted. A total may be decimal, such as "12.50".
+            decimal sum = 0;
             for (int y = 0; y < GridView1.Rows.Count; y++)
             {
                 GridViewRow row = GridView1.Rows[y];
-                sum = sum + int.Parse(row.Cells[7].Text);
+                sum = sum + decimal.Parse(row.Cells[7].Text);
             }
 
             total.Text = sum.ToString();
