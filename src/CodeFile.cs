@@ -638,8 +638,8 @@ public partial class pages_complaindetail : System.Web.UI.Page
                 SqlDataAdapter adapter = new SqlDataAdapter(cmd);
                 DataSet dsss = new DataSet();
                 adapter.Fill(dsss, "Customer");
-                // With no matching row, Rows[0] throws IndexOutOfRangeException, which this catch
-                // block does not handle.
+                // A phone with no customer or city row leaves the customer fields empty.
+                if (dsss.Tables["Customer"].Rows.Count == 0) return;
                 firstname.Value = dsss.Tables["Customer"].Rows[0]["firstname"].ToString();
                 lastname.Value = dsss.Tables["Customer"].Rows[0]["lastname"].ToString();
                 phone.Value = dsss.Tables["Customer"].Rows[0]["phone"].ToString();

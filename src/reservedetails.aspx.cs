@@ -49,8 +49,8 @@ public partial class pages_reservedetails : System.Web.UI.Page
                 SqlDataAdapter adp = new SqlDataAdapter(cmd);
                 DataSet ds = new DataSet();
                 adp.Fill(ds, "Customer");
-                // If no customer matches, Rows[0] throws IndexOutOfRangeException, which the catch
-                // below does not handle.
+                // A caller with no customer row leaves the customer fields empty.
+                if (ds.Tables["Customer"].Rows.Count == 0) return;
                 firstname.Value = ds.Tables["Customer"].Rows[0]["firstname"].ToString();
                 lastname.Value = ds.Tables["Customer"].Rows[0]["lastname"].ToString();
                 phone.Value = ds.Tables["Customer"].Rows[0]["phone"].ToString();

@@ -71,5 +71,11 @@ public class ComplaintTests
         b.Click("1", "Action3");
         Assert.Equal("101", b.Text("order"));
         Assert.Equal("0300-1111111,0321-1111111", b.Text("rphone"));
+
+        // a caller with no customer row
+        b.Get("complain.aspx");
+        b.Click("8", "Action3");
+        Assert.Equal("", b.Text("firstname"));
+        Assert.Equal("Asked for a call back", b.Text("description"));
     }
 }

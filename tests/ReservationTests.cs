@@ -41,5 +41,11 @@ public class ReservationTests
         Assert.Equal("Ali Khan", b.Text("rname"));
         Assert.Equal("Window table please", b.Text("note"));
         Assert.Contains("launchModal()", b.Page);
+
+        // a caller with no customer row
+        b.Get("reservation.aspx");
+        b.Click("5", "Action2");
+        Assert.Equal("", b.Text("firstname"));
+        Assert.Equal("First visit", b.Text("note"));
     }
 }
