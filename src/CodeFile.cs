@@ -451,6 +451,9 @@ public partial class pages_dashboard : System.Web.UI.Page
             }
 
 
+                System.Web.Security.FormsAuthentication.SignOut();
+                Session.RemoveAll();
+                System.Web.Security.FormsAuthentication.RedirectToLoginPage();
         }
         //time is more than 3am
         else
@@ -515,7 +518,9 @@ public partial class pages_dashboard : System.Web.UI.Page
             //exception handler
             catch (NullReferenceException ex1)
             {
-                
+                System.Web.Security.FormsAuthentication.SignOut();
+                Session.RemoveAll();
+                System.Web.Security.FormsAuthentication.RedirectToLoginPage();
             }
         }
     }
