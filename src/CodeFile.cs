@@ -186,34 +186,37 @@ public partial class pages_complain : System.Web.UI.Page
     {
         string strcon = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
         SqlConnection con = new SqlConnection(strcon);
-        SqlCommand cmd = new SqlCommand(query, con);
-        cmd.Parameters.AddRange(parameters);
-
-        cmd.Connection = con;
-        con.Open();
-
-        using (SqlDataAdapter sda = new SqlDataAdapter(cmd))
+        using (con)
         {
-            // The SELECT runs here and then runs again in Fill. Only the Fill result is bound.
-            cmd.ExecuteNonQuery();
-            DataSet ds = new DataSet();
-            sda.Fill(ds);
-           GridView1.DataSource = ds;
-            GridView1.DataBind();
+            SqlCommand cmd = new SqlCommand(query, con);
+            cmd.Parameters.AddRange(parameters);
 
-            // After Fill of a SELECT, Tables[0] exists even when there are no rows, so the check
-            // is on the row count.
-            if (ds.Tables[0].Rows.Count > 0)
-            {
-                complbl.Visible = false;
-            }
-            else
-            {
-                complbl.Visible = true;
-            }
+            cmd.Connection = con;
+            con.Open();
 
+            using (SqlDataAdapter sda = new SqlDataAdapter(cmd))
+            {
+                // The SELECT runs here and then runs again in Fill. Only the Fill result is bound.
+                cmd.ExecuteNonQuery();
+                DataSet ds = new DataSet();
+                sda.Fill(ds);
+               GridView1.DataSource = ds;
+                GridView1.DataBind();
+
+                // After Fill of a SELECT, Tables[0] exists even when there are no rows, so the check
+                // is on the row count.
+                if (ds.Tables[0].Rows.Count > 0)
+                {
+                    complbl.Visible = false;
+                }
+                else
+                {
+                    complbl.Visible = true;
+                }
+
+            }
+            con.Close();
         }
-        con.Close();
     }
 
     //When LinkButton inside of GridView1 is picked , this function is called.
@@ -448,12 +451,12 @@ public partial class pages_dashboard : System.Web.UI.Page
 
             catch (NullReferenceException ex1)
             {
-            }
-
-
                 System.Web.Security.FormsAuthentication.SignOut();
                 Session.RemoveAll();
                 System.Web.Security.FormsAuthentication.RedirectToLoginPage();
+            }
+
+
         }
         //time is more than 3am
         else
