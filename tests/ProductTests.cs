@@ -31,8 +31,7 @@ public class ProductTests
         var first = b.Column(1);
         b.Post("GridView1", ("__EVENTARGUMENT", "Page$2"));
         Assert.Equal(10, first.Count);
-        Assert.Single(b.Column(1));
-        Assert.DoesNotContain(b.Column(1)[0], first);
+        Assert.DoesNotContain(Assert.Single(b.Column(1)), first);
     }
 
     [Fact]
