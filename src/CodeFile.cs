@@ -45,11 +45,11 @@ public partial class pages_complain : System.Web.UI.Page
             // Before 03:00 the window is yesterday 03:00 to today 03:00. For example, at 01:30 on
             // the 10th it runs from the 9th 03:00:00 to the 10th 03:00:00.
             day1 = day1.AddDays(-1);
-            string x = day1.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string x = day1.ToString("yyyy-MM-dd HH:mm:ss");
 
             //date today
             DateTime day2 = DateTime.Now;
-            string y = day2.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string y = day2.ToString("yyyy-MM-dd HH:mm:ss");
             // Splitting on the space keeps only the yyyy-MM-dd part, so the clock time of Now is
             // dropped and replaced by the fixed 03:00:00.
             String[] strydate = y.Split(' ');
@@ -117,11 +117,11 @@ public partial class pages_complain : System.Web.UI.Page
             // the 10th it runs from the 10th 03:00:00 to the 11th 03:00:00. Here x is the later
             // bound, so the parameters below are swapped compared with the branch above.
             day1 = day1.AddDays(1);
-            string x = day1.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string x = day1.ToString("yyyy-MM-dd HH:mm:ss");
 
             //date today
             DateTime day2 = DateTime.Now;
-            string y = day2.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string y = day2.ToString("yyyy-MM-dd HH:mm:ss");
             String[] strydate = y.Split(' ');
             String[] strxdate = x.Split(' ');
 
@@ -396,8 +396,8 @@ public partial class pages_dashboard : System.Web.UI.Page
 
             DateTime day2 = DateTime.Now;
 
-            string x = day1.ToString("yyyy-MM-dd HH:mm:ss").ToString();
-            string y = day2.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string x = day1.ToString("yyyy-MM-dd HH:mm:ss");
+            string y = day2.ToString("yyyy-MM-dd HH:mm:ss");
 
             string thenowtime;
             string thenxtime;
@@ -467,8 +467,8 @@ public partial class pages_dashboard : System.Web.UI.Page
 
             DateTime day2 = DateTime.Now;
 
-            string x = day1.ToString("yyyy-MM-dd HH:mm:ss").ToString();
-            string y = day2.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            string x = day1.ToString("yyyy-MM-dd HH:mm:ss");
+            string y = day2.ToString("yyyy-MM-dd HH:mm:ss");
 
             string thenowtime;
             string thenxtime;
@@ -752,6 +752,6 @@ public partial class pages_complaindetail : System.Web.UI.Page
         ctype.Text = type.Text;
         desc.Text = description.InnerText;
         // The print time is the web server's local time when the page is rendered.
-        rrtime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+        rrtime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     }
 }

@@ -40,9 +40,9 @@ public partial class pages_order : System.Web.UI.Page
         {
             orderdate = DateTime.Today;
             orderdate = orderdate.AddDays(-1);
-            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             orderdate = DateTime.Now;
-            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             end2 = end1.Split(' ');
             start2 = start1.Split(' ');
             // Despite the names, start3 here is today at 03:00 and end3 is yesterday at 03:00; the
@@ -80,9 +80,9 @@ public partial class pages_order : System.Web.UI.Page
             // the 5th, from 5th 03:00 to 6th 03:00.
             orderdate = DateTime.Today;
             orderdate = orderdate.AddDays(1);
-            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             orderdate = DateTime.Now;
-            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             end2 = end1.Split(' ');
             start2 = start1.Split(' ');
             start3 = end2[0];

@@ -147,6 +147,6 @@ public partial class pages_reservedetails : System.Web.UI.Page
         note.Text = Text9.Value;
         // The print time is the server's local time when the page is built, not the reservation
         // time.
-        rrtime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss").ToString();
+        rrtime.Text = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
     }
 }
