@@ -27,11 +27,11 @@ public partial class pages_order : System.Web.UI.Page
         TimeSpan start = TimeSpan.Parse("00:00");
         TimeSpan end = TimeSpan.Parse("03:00");
         TimeSpan now;
-        string start1;
-        string end1;
-        string[] end2;
-        string[] start2;
-        string start3,end3,query2;
+        string otherdaytext;
+        string nowtext;
+        string[] nowparts;
+        string[] otherdayparts;
+        string today3am,otherday3am,query2;
         DateTime orderdate = DateTime.Now;
         now = orderdate.TimeOfDay;
         // From 00:00 to 03:00 the business day began yesterday. Example: at 01:30 on the 5th, the
@@ -40,17 +40,15 @@ public partial class pages_order : System.Web.UI.Page
         {
             orderdate = DateTime.Today;
             orderdate = orderdate.AddDays(-1);
-            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
+            otherdaytext = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             orderdate = DateTime.Now;
-            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
-            end2 = end1.Split(' ');
-            start2 = start1.Split(' ');
-            // Despite the names, start3 here is today at 03:00 and end3 is yesterday at 03:00; the
-            // query uses end3 as the lower bound.
-            start3 = end2[0];
-            start3 += " 03:00:00";
-            end3 = start2[0];
-            end3 += " 03:00:00";
+            nowtext = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
+            nowparts = nowtext.Split(' ');
+            otherdayparts = otherdaytext.Split(' ');
+            today3am = nowparts[0];
+            today3am += " 03:00:00";
+            otherday3am = otherdayparts[0];
+            otherday3am += " 03:00:00";
             try
             {
                 data = Session["branchid"].ToString();
@@ -58,12 +56,12 @@ public partial class pages_order : System.Web.UI.Page
                 {
                     // The bounds are built from server-formatted dates only, while branch goes in
                     // as a parameter.
-                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='0' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + end3 + "', 121) AND convert(datetime,'" + start3 + "', 121) ORDER BY [Order].[oid]";
+                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='0' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + otherday3am + "', 121) AND convert(datetime,'" + today3am + "', 121) ORDER BY [Order].[oid]";
                     orderbind(query2);
                 }
                 else if (status == "2")
                 {
-                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='1' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + end3 + "', 121) AND convert(datetime,'" + start3 + "', 121) ORDER BY [Order].[oid]";
+                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='1' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + otherday3am + "', 121) AND convert(datetime,'" + today3am + "', 121) ORDER BY [Order].[oid]";
                     orderbind(query2);
                 }
             }
@@ -80,26 +78,26 @@ public partial class pages_order : System.Web.UI.Page
             // the 5th, from 5th 03:00 to 6th 03:00.
             orderdate = DateTime.Today;
             orderdate = orderdate.AddDays(1);
-            start1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
+            otherdaytext = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
             orderdate = DateTime.Now;
-            end1 = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
-            end2 = end1.Split(' ');
-            start2 = start1.Split(' ');
-            start3 = end2[0];
-            start3 += " 03:00:00";
-            end3 = start2[0];
-            end3 += " 03:00:00";
+            nowtext = orderdate.ToString("yyyy-MM-dd HH:mm:ss");
+            nowparts = nowtext.Split(' ');
+            otherdayparts = otherdaytext.Split(' ');
+            today3am = nowparts[0];
+            today3am += " 03:00:00";
+            otherday3am = otherdayparts[0];
+            otherday3am += " 03:00:00";
             try
             {
                 data = Session["branchid"].ToString();
                 if (status == "1")
                 {
-                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='0' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + start3 + "', 121) AND convert(datetime,'" + end3 + "', 121) ORDER BY [Order].[oid]";
+                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='0' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + today3am + "', 121) AND convert(datetime,'" + otherday3am + "', 121) ORDER BY [Order].[oid]";
                     orderbind(query2);
                 }
                 else if (status == "2")
                 {
-                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='1' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + start3 + "', 121) AND convert(datetime,'" + end3 + "', 121) ORDER BY [Order].[oid]";
+                    query2 = "select [Order].[oid], (customer.firstname+' '+customer.lastname) as name,Customer.address, tbl_city.city_name,[Order].[ordertime],[Order].[description], Customer.phone from customer join [Order] on Customer.cid = [Order].[ordername] join tbl_city on Customer.city = tbl_city.city_id  where [Order].[pending]='0' and [Order].[closed]='1' and [Order].[orderbranch]=@branch and convert(datetime, [Order].[ordertime], 121) BETWEEN convert(datetime,'" + today3am + "', 121) AND convert(datetime,'" + otherday3am + "', 121) ORDER BY [Order].[oid]";
                     orderbind(query2);
                 }
             }
