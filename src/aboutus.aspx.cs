@@ -98,7 +98,7 @@ public class pages_product : System.Web.UI.Page
     protected void GridView1_RowCommand(object sender, GridViewCommandEventArgs e)
     {
         // CommandArgument carries the unitid of the clicked row.
-        string itemid = e.CommandArgument.ToString();
+        string unitid = e.CommandArgument.ToString();
         data = Session["branchid"].ToString();
 
         String conString = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
@@ -114,7 +114,7 @@ public class pages_product : System.Web.UI.Page
             {
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@unitid", itemid);
+                myCommand.Parameters.AddWithValue("@unitid", unitid);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.ExecuteNonQuery();
                 conn.Close();
@@ -131,7 +131,7 @@ public class pages_product : System.Web.UI.Page
 
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@unitid", itemid);
+                myCommand.Parameters.AddWithValue("@unitid", unitid);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.ExecuteNonQuery();
                 conn.Close();

@@ -93,7 +93,7 @@ public class pages_deals : System.Web.UI.Page
     protected void GridView1_RowCommand(object sender, GridViewCommandEventArgs e)
     {
         // CommandArgument carries the did of the clicked row.
-        string itemid = e.CommandArgument.ToString();
+        string did = e.CommandArgument.ToString();
         data = Session["branchid"].ToString();
 
         String conString = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
@@ -109,7 +109,7 @@ public class pages_deals : System.Web.UI.Page
             {
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@did", itemid);
+                myCommand.Parameters.AddWithValue("@did", did);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.ExecuteNonQuery();
                 conn.Close();
@@ -126,7 +126,7 @@ public class pages_deals : System.Web.UI.Page
                 
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@did", itemid);
+                myCommand.Parameters.AddWithValue("@did", did);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.ExecuteNonQuery();
                 conn.Close();

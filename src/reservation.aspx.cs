@@ -97,12 +97,12 @@ public class pages_reservation : System.Web.UI.Page
         
         if (e.CommandName == "Action")
         {
-            string itemid = e.CommandArgument.ToString();
+            string thisrid = e.CommandArgument.ToString();
 
             // CommandArgument is "rid,reservetime"; a value without a comma makes split_id[1]
             // throw.
-            string[] split_id = itemid.Split(',');
-            string itemid1 = split_id[0];
+            string[] split_id = thisrid.Split(',');
+            string rid = split_id[0];
             string date = split_id[1];
             // Reformatting to yyyy-MM-dd HH:mm:ss gives the same 19 characters that convert style
             // 121 produces, so the LIKE matches that reservation to the second.
@@ -118,7 +118,7 @@ public class pages_reservation : System.Web.UI.Page
 
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@rid", itemid1);
+                myCommand.Parameters.AddWithValue("@rid", rid);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.Parameters.AddWithValue("@date", conve_date);
                 myCommand.ExecuteNonQuery();
@@ -128,10 +128,10 @@ public class pages_reservation : System.Web.UI.Page
         }
         if (e.CommandName == "Action1")
         {
-            string itemid = e.CommandArgument.ToString();
+            string thisrid = e.CommandArgument.ToString();
 
-            string[] split_id = itemid.Split(',');
-            string itemid1 = split_id[0];
+            string[] split_id = thisrid.Split(',');
+            string rid = split_id[0];
             string date = split_id[1];
             string conve_date = Convert.ToDateTime(date).ToString("yyyy-MM-dd HH:mm:ss");
             // Finishing sets finished=1, which takes the reservation off both lists.
@@ -144,7 +144,7 @@ public class pages_reservation : System.Web.UI.Page
 
                 conn.Open();
                 SqlCommand myCommand = new SqlCommand(Query, conn);
-                myCommand.Parameters.AddWithValue("@rid", itemid1);
+                myCommand.Parameters.AddWithValue("@rid", rid);
                 myCommand.Parameters.AddWithValue("@branchid", data);
                 myCommand.Parameters.AddWithValue("@date", conve_date);
                 myCommand.ExecuteNonQuery();
@@ -154,16 +154,16 @@ public class pages_reservation : System.Web.UI.Page
         }
         if (e.CommandName == "Action2")
         {
-            string itemid = e.CommandArgument.ToString();
+            string thisrid = e.CommandArgument.ToString();
 
-            string[] split_id = itemid.Split(',');
-            string itemid1 = split_id[0];
+            string[] split_id = thisrid.Split(',');
+            string rid = split_id[0];
             string date = split_id[1];
             string conve_date = Convert.ToDateTime(date).ToString("yyyy-MM-dd HH:mm:ss");
 
             // The details page reads the reservation from rid and date in session; this overwrites
             // the Session["date"] key that the order details page also reads.
-            Session["rid"] = itemid1;
+            Session["rid"] = rid;
             Session["date"] = conve_date;
             Server.Transfer("reservedetails.aspx");
         }
