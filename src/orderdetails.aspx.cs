@@ -70,7 +70,7 @@ public class pages_orderdetails : System.Web.UI.Page
             // back to the order list.
             oid = Session["oid"].ToString();
             branchid = Session["branchid"].ToString();
-            string data = Session["date"].ToString();
+            string date = Session["date"].ToString();
             oidno.Text = oid;
 
             string area;
@@ -87,7 +87,7 @@ public class pages_orderdetails : System.Web.UI.Page
                 {
                     cmd.Parameters.AddWithValue("@oid", oid);
                     cmd.Parameters.AddWithValue("@branchid", branchid);
-                    cmd.Parameters.AddWithValue("@date", data);
+                    cmd.Parameters.AddWithValue("@date", date);
                     using (SqlDataAdapter da = new SqlDataAdapter(cmd))
                     {
                         DataSet ds = new DataSet();
@@ -111,7 +111,7 @@ public class pages_orderdetails : System.Web.UI.Page
                     string pk;
                     cmd2.Parameters.AddWithValue("@oid", oidno.Text);
                     cmd2.Parameters.AddWithValue("@branchid", branchid);
-                    cmd2.Parameters.AddWithValue("@date", data);
+                    cmd2.Parameters.AddWithValue("@date", date);
                     // pickup is '0' for delivery and '1' for pickup; the CASE gives null for any
                     // other value.
                     pk = cmd2.ExecuteScalar().ToString();
@@ -163,7 +163,7 @@ public class pages_orderdetails : System.Web.UI.Page
         // Unlike retrieve_data1 this reads the session without a catch, so a missing value throws
         // to the page.
         branchid = Session["branchid"].ToString();
-        string data = Session["date"].ToString();
+        string date = Session["date"].ToString();
         // total is worked out per line, e.g. qty 3 at price 150 gives 450.
         string query1 = "select (itemname+' - '+unitsize) as itemname, qty, price,optA,optB,instruction, qty*price as total from orderdetail where oid = @oid and orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%'";
         string query2 = "select ordertime from [Order] where oid = @oid and orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%'";
@@ -181,7 +181,7 @@ public class pages_orderdetails : System.Web.UI.Page
              {
                         cmd1.Parameters.AddWithValue("@oid", oidno.Text);
                         cmd1.Parameters.AddWithValue("@branchid", branchid);
-                        cmd1.Parameters.AddWithValue("@date", data);
+                        cmd1.Parameters.AddWithValue("@date", date);
                         DataTable dt = new DataTable();
                     using(SqlDataAdapter sda = new SqlDataAdapter(cmd1))
                     {
@@ -195,20 +195,20 @@ public class pages_orderdetails : System.Web.UI.Page
              {
                  cmd2.Parameters.AddWithValue("@oid", oidno.Text);
                  cmd2.Parameters.AddWithValue("@branchid", branchid);
-                 cmd2.Parameters.AddWithValue("@date", data);
+                 cmd2.Parameters.AddWithValue("@date", date);
                  time.Text = cmd2.ExecuteScalar().ToString();
              }
              using (SqlCommand cmd3 = new SqlCommand(query3, con))
              {
                  cmd3.Parameters.AddWithValue("@oid", oidno.Text);
                  cmd3.Parameters.AddWithValue("@branchid", branchid);
-                 cmd3.Parameters.AddWithValue("@date", data);
+                 cmd3.Parameters.AddWithValue("@date", date);
                  tot.Text = cmd3.ExecuteScalar().ToString();
              }
              using (SqlCommand cmd4 = new SqlCommand(query4, con))
              {
                  cmd4.Parameters.AddWithValue("@branchid", branchid);
-                 cmd4.Parameters.AddWithValue("@date", data);
+                 cmd4.Parameters.AddWithValue("@date", date);
                  cmd4.Parameters.AddWithValue("@oid", oidno.Text);
                  using (SqlDataAdapter sda4 = new SqlDataAdapter(cmd4))
                  {
@@ -228,7 +228,7 @@ public class pages_orderdetails : System.Web.UI.Page
     protected void create_receipt()
     {
         string branchid = Session["branchid"].ToString();
-        string data = Session["date"].ToString();
+        string date = Session["date"].ToString();
         string query1 = "select (itemname+' - '+unitsize) as itemname, qty, price, qty*price as total from orderdetail where oid = @oid and orderbranch = @branchid and convert(varchar(19), ordertime, 121) LIKE @date + '%'";
         string query2 = "select Shop.shopname, Shop.shopno, tbl_branch.branch_name from Shop join tbl_branch on Shop.branchid = tbl_branch.branch_id where Shop.branchid = @branchid";
         string constr = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
@@ -241,7 +241,7 @@ public class pages_orderdetails : System.Web.UI.Page
             {
                     cmd1.Parameters.AddWithValue("@oid", oidno.Text);
                     cmd1.Parameters.AddWithValue("@branchid", branchid);
-                    cmd1.Parameters.AddWithValue("@date", data);
+                    cmd1.Parameters.AddWithValue("@date", date);
                     DataTable dt1 = new DataTable();
                     using(SqlDataAdapter sda1 = new SqlDataAdapter(cmd1))
                     {
