@@ -635,25 +635,25 @@ public partial class pages_complaindetail : System.Web.UI.Page
             string thesedate = Session["date"].ToString();
             cidno.Text = cid;
             //selectcmd
-            string queste = "select Customer.firstname,Customer.lastname,Customer.phone2,Customer.phone,tbl_city.city_name as city,Customer.description,Customer.address from Customer join tbl_city on Customer.city = tbl_city.city_id  where Customer.phone in (select phone from complaints where cid =@cid and branchid = @branchid and convert(varchar(19), inittime, 121) LIKE @thedate) ";
+            string query = "select Customer.firstname,Customer.lastname,Customer.phone2,Customer.phone,tbl_city.city_name as city,Customer.description,Customer.address from Customer join tbl_city on Customer.city = tbl_city.city_id  where Customer.phone in (select phone from complaints where cid =@cid and branchid = @branchid and convert(varchar(19), inittime, 121) LIKE @thedate) ";
             string strcon = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
             using (SqlConnection con = new SqlConnection(strcon))
             {
-                SqlCommand cmd = new SqlCommand(queste, con);
+                SqlCommand cmd = new SqlCommand(query, con);
                 cmd.Parameters.AddWithValue("@cid", cid);
                 cmd.Parameters.AddWithValue("@branchid", branchid);
                 cmd.Parameters.AddWithValue("@thedate", thesedate + "%");
                 SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-                DataSet dsss = new DataSet();
-                adapter.Fill(dsss, "Customer");
+                DataSet ds = new DataSet();
+                adapter.Fill(ds, "Customer");
                 // A phone with no customer or city row leaves the customer fields empty.
-                if (dsss.Tables["Customer"].Rows.Count == 0) return;
-                firstname.Value = dsss.Tables["Customer"].Rows[0]["firstname"].ToString();
-                lastname.Value = dsss.Tables["Customer"].Rows[0]["lastname"].ToString();
-                phone.Value = dsss.Tables["Customer"].Rows[0]["phone"].ToString();
-                phone2.Value = dsss.Tables["Customer"].Rows[0]["phone2"].ToString();
-                city.Value = dsss.Tables["Customer"].Rows[0]["city"].ToString();
-                address.Value = dsss.Tables["Customer"].Rows[0]["address"].ToString();
+                if (ds.Tables["Customer"].Rows.Count == 0) return;
+                firstname.Value = ds.Tables["Customer"].Rows[0]["firstname"].ToString();
+                lastname.Value = ds.Tables["Customer"].Rows[0]["lastname"].ToString();
+                phone.Value = ds.Tables["Customer"].Rows[0]["phone"].ToString();
+                phone2.Value = ds.Tables["Customer"].Rows[0]["phone2"].ToString();
+                city.Value = ds.Tables["Customer"].Rows[0]["city"].ToString();
+                address.Value = ds.Tables["Customer"].Rows[0]["address"].ToString();
 
             }
         }
@@ -676,24 +676,24 @@ public partial class pages_complaindetail : System.Web.UI.Page
             cid = Session["ccid"].ToString();
             string thesedate = Session["date"].ToString();
 
-            string queste2 = "select description,inittime,type,oid from complaints where cid = @cid and branchid = @branchid and convert(varchar(19), inittime, 121) LIKE @thedate";
+            string query = "select description,inittime,type,oid from complaints where cid = @cid and branchid = @branchid and convert(varchar(19), inittime, 121) LIKE @thedate";
             string strcon = WebConfigurationManager.ConnectionStrings["myConnectionString"].ConnectionString;
 
             using (SqlConnection con = new SqlConnection(strcon))
             {
-                SqlCommand cmd = new SqlCommand(queste2, con);
+                SqlCommand cmd = new SqlCommand(query, con);
                 cmd.Parameters.AddWithValue("@cid", cid);
                 cmd.Parameters.AddWithValue("@branchid", branchid);
                 cmd.Parameters.AddWithValue("@thedate", thesedate + "%");
                 SqlDataAdapter adapter2 = new SqlDataAdapter(cmd);
-                DataSet dsss = new DataSet();
-                adapter2.Fill(dsss, "Complain");
-                description.Value = dsss.Tables["Complain"].Rows[0]["description"].ToString();
-                time.Text = dsss.Tables["Complain"].Rows[0]["inittime"].ToString();
-                type.Text = dsss.Tables["Complain"].Rows[0]["type"].ToString();
+                DataSet ds = new DataSet();
+                adapter2.Fill(ds, "Complain");
+                description.Value = ds.Tables["Complain"].Rows[0]["description"].ToString();
+                time.Text = ds.Tables["Complain"].Rows[0]["inittime"].ToString();
+                type.Text = ds.Tables["Complain"].Rows[0]["type"].ToString();
 
                 //oid is nullable
-                string otypeid = dsss.Tables["Complain"].Rows[0]["oid"].ToString();
+                string otypeid = ds.Tables["Complain"].Rows[0]["oid"].ToString();
                 if (otypeid == "")
                 {
                     order.Text = "Non-Order";
@@ -730,11 +730,11 @@ public partial class pages_complaindetail : System.Web.UI.Page
             SqlCommand cmd = new SqlCommand(query, con);
             cmd.Parameters.AddWithValue("@branchid", thisbranchid);
             SqlDataAdapter adapter = new SqlDataAdapter(cmd);
-            DataSet dsss = new DataSet();
-            adapter.Fill(dsss, "Shop");
-            shopname.Text = dsss.Tables["Shop"].Rows[0]["shopname"].ToString();
-            shopno.Text = dsss.Tables["Shop"].Rows[0]["shopno"].ToString();
-            shopbranch.Text = dsss.Tables["Shop"].Rows[0]["branch_name"].ToString();
+            DataSet ds = new DataSet();
+            adapter.Fill(ds, "Shop");
+            shopname.Text = ds.Tables["Shop"].Rows[0]["shopname"].ToString();
+            shopno.Text = ds.Tables["Shop"].Rows[0]["shopno"].ToString();
+            shopbranch.Text = ds.Tables["Shop"].Rows[0]["branch_name"].ToString();
 
         }
         compno.InnerText = cidno.Text;
