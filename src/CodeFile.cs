@@ -29,7 +29,7 @@ public partial class pages_complain : System.Web.UI.Page
     }
 
     //===============for the complaint querying in complain.aspx========//
-    public void create_complainlist(string a)
+    public void create_complainlist(string status)
     {
         // Complaints are grouped by business day, which runs from 03:00 to 03:00 the next day, so
         // a night shift after midnight still sees the evening's complaints.
@@ -74,25 +74,25 @@ public partial class pages_complain : System.Web.UI.Page
             // Status codes build on each other: 1 = initiated only, 2 = in process, 3 = resolved,
             // 4 = closed. Each code requires all earlier flags to be '1' and all later flags to be
             // '0'. Any other value binds nothing and leaves the grid as it was.
-            if (a == "1")
+            if (status == "1")
             {
                 // BETWEEN includes both ends, so a complaint stamped exactly 03:00:00 matches both
                 // adjacent business days.
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='0' and resolved='0' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", strxday), new SqlParameter("@end", ystrdate));
             }
-            if (a == "2")
+            if (status == "2")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='0' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121) ";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", strxday), new SqlParameter("@end", ystrdate));
 
             }
-            if (a == "3")
+            if (status == "3")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='1' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", strxday), new SqlParameter("@end", ystrdate));
             }
-            if (a == "4")
+            if (status == "4")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='1' and closed='1' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", strxday), new SqlParameter("@end", ystrdate));
@@ -137,25 +137,25 @@ public partial class pages_complain : System.Web.UI.Page
                 data = Session["branchid"].ToString();
 
            
-            if (a == "1")
+            if (status == "1")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='0' and resolved='0' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 // The start is today's date, the end is tomorrow's date; this order is the reverse
                 // of the before-03:00 branch.
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", ystrdate), new SqlParameter("@end", strxday));
             }
-            if (a == "2")
+            if (status == "2")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='0' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121) ";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", ystrdate), new SqlParameter("@end", strxday));
 
             }
-            if (a == "3")
+            if (status == "3")
             {
                 string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='1' and closed='0' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", ystrdate), new SqlParameter("@end", strxday));
             }
-            if (a == "4")
+            if (status == "4")
             {
                string anewquery = "select cid,name,type,description,inittime from complaints where branchid=@branchid and initiate='1' and process='1' and resolved='1' and closed='1' and convert(datetime,inittime, 121) BETWEEN convert(datetime,@start, 121) AND convert(datetime,@end, 121)";
                 compbind(anewquery, new SqlParameter("@branchid", data), new SqlParameter("@start", ystrdate), new SqlParameter("@end", strxday));

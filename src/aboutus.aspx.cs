@@ -28,7 +28,7 @@ public class pages_product : System.Web.UI.Page
             create_prodlist(status.Value);
         }
     }
-    public void create_prodlist(string a)
+    public void create_prodlist(string status)
     {
 
         try
@@ -39,12 +39,12 @@ public class pages_product : System.Web.UI.Page
             string query;
             // The status select uses "1" for units on sale and "2" for units off sale; any other
             // value binds nothing and leaves the grid as it was.
-            if (a == "1")
+            if (status == "1")
             {
                 query = "SELECT DISTINCT Unit.unitid, (Item.itemname+'--'+Unit.unitsize) as itemname, Unit.time FROM Item INNER JOIN Concat INNER JOIN Category ON Concat.catid = Category.catid INNER JOIN Subcategory ON Concat.subcatid = Subcategory.subcatid ON Item.itemid = Concat.itemid JOIN Unit ON Concat.unitid = Unit.unitid WHERE (Category.branchid = @branchid and Unit.available = '1')";
                 prodbind(query);
             }
-            else if (a == "2")
+            else if (status == "2")
             {
                 query = "SELECT DISTINCT Unit.unitid, (Item.itemname+'--'+Unit.unitsize) as itemname, Unit.time FROM Item INNER JOIN Concat INNER JOIN Category ON Concat.catid = Category.catid INNER JOIN Subcategory ON Concat.subcatid = Subcategory.subcatid ON Item.itemid = Concat.itemid JOIN Unit ON Concat.unitid = Unit.unitid WHERE (Category.branchid = @branchid and Unit.available = '0')";
                 prodbind(query);

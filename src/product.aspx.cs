@@ -26,7 +26,7 @@ public class pages_deals : System.Web.UI.Page
             create_deallist(status.Value);
         }
     }
-    public void create_deallist(string a)
+    public void create_deallist(string status)
     {
 
         try
@@ -34,14 +34,14 @@ public class pages_deals : System.Web.UI.Page
             data = Session["branchid"].ToString();
             string query;
             // "1" lists deals on sale and "2" deals off sale; any other status binds nothing.
-            if (a == "1")
+            if (status == "1")
             {
                 // DISTINCT collapses a deal joined through several of this branch's categories
                 // into one row.
                 query = "SELECT DISTINCT Deals.did, Deals.dealname, Deals.time FROM  Deals INNER JOIN  deal_concat ON Deals.did = deal_concat.did INNER JOIN Category ON Category.catid = deal_concat.catid  WHERE (Category.branchid = @branchid and Deals.Isavailable = '1')";
                 dealbind(query);
             }
-            else if (a == "2")
+            else if (status == "2")
             {
                 query = "SELECT DISTINCT Deals.did, Deals.dealname, Deals.time FROM  Deals INNER JOIN  deal_concat ON Deals.did = deal_concat.did INNER JOIN Category ON Category.catid = deal_concat.catid  WHERE (Category.branchid = @branchid and Deals.Isavailable = '0')";
                 dealbind(query);

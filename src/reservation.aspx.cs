@@ -25,7 +25,7 @@ public class pages_reservation : System.Web.UI.Page
             create_reservelist(status.Value);
         }
     }
-    protected void create_reservelist(string a)
+    protected void create_reservelist(string status)
     {
 
         try
@@ -34,12 +34,12 @@ public class pages_reservation : System.Web.UI.Page
             string query;
             // "1" lists pending reservations (not approved, not finished) and "2" approved ones
             // not yet finished; other values bind nothing.
-            if (a == "1")
+            if (status == "1")
             {
                 query = "SELECT rid,name,guest,reservetime,date from reservation where approved = '0' and finished = '0' and branchid = @branchid";
                 reservebind(query);
             }
-            else if (a == "2")
+            else if (status == "2")
             {
                 query = "SELECT rid,name,guest,reservetime,date from reservation where approved = '1' and finished = '0' and branchid = @branchid";
                 reservebind(query);
