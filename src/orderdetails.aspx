@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" Inherits="pages_orderdetails" %>
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="pages_orderdetails" ValidateRequest="false" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

@@ -79,6 +79,9 @@ public class OrderTests
         b.SignIn("johar", "johar123");
         b.Click("105", "Action2");
         Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
+        b.Post("", ("address", "3 Sea View <gate 2>"), ("ServerButton", "Receipt"));
+        Assert.Contains("launchModal();", b.Page);
+        Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
         b.Get("complain.aspx");
         b.Click("5", "Action3");
         Assert.Equal("3 Sea View <gate 2>", b.Text("raddress"));
